@@ -167,7 +167,7 @@ public class Main : MonoBehaviour
 
         hook.transform.position = new Vector3(hook.transform.position.x, hook_y, hook.transform.position.z);
 
-        if(crane_joystick.input.x > 0 || Mathf.Round(holder_slider.value) != 0 || Mathf.Round(bucket_slider.value) != 0)
+        if(crane_joystick.input.x != 0 || Mathf.Round(holder_slider.value) != 0 || Mathf.Round(bucket_slider.value) != 0)
         {
         	// Eases the pitch toward 1.2. At 60 fps, 10*dt is about 0.17, closing about a sixth of
         	// the gap per frame.
