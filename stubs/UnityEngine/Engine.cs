@@ -52,29 +52,28 @@ namespace UnityEngine
 	// A child's position is its parent's plus its local one; rotations are not handed down.
 	public class Transform : Component
 	{
-		Transform up;
 		public Vector3 localPosition;
 		public Quaternion rotation;
 		public Quaternion localRotation { get => rotation; set => rotation = value; }
 
 		public Transform parent
 		{
-			get => up;
+			get;
 			set
 			{
 				Vector3 kept = position;
-				up = value;
+				field = value;
 				position = kept;
 			}
 		}
 
 		public Vector3 position
 		{
-			get => (up?.position ?? default) + localPosition;
-			set => localPosition = value - (up?.position ?? default);
+			get => (parent?.position ?? default) + localPosition;
+			set => localPosition = value - (parent?.position ?? default);
 		}
 
-		List<Transform> children => GameObject.all.Select(g => g.transform).Where(t => t.up == this).ToList();
+		List<Transform> children => GameObject.all.Select(g => g.transform).Where(t => t.parent == this).ToList();
 		public Transform FindChild(string name) => children.FirstOrDefault(c => c.name == name);
 		public Transform GetChild(int index) => children[index];
 	}
