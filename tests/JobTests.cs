@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A test a job of shared/JOBS.md, on the example's scene run by the stand-in's frame driver.
+// A test for each job of the crane scene, on the example's scene run by the stand-in's frame driver.
 public class JobTests
 {
 	Main main;
