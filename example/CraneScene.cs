@@ -45,11 +45,11 @@ public static class CraneScene
 		{
 			ground = new TerrainData();
 			ground.size = new Vector3(100, 10, 100);
-			ground.heightmapResolution = 33;
-			float[,] heights = new float[33, 33];
+			int resolution = ground.heightmapResolution = 33;
+			float[,] heights = new float[resolution, resolution];
 			for(int i = 0; i < heights.Length; i++)
 			{
-				heights[i / 33, i % 33] = 0.18f;
+				heights[i / resolution, i % resolution] = 0.18f;
 			}
 			ground.SetHeights(0, 0, heights);
 		}
